@@ -4,7 +4,7 @@ using FeatureGenerics.Scripts;
 using NetworkLayout;
 using System;
 using System.Data;
-using Utility.FeatureSet;
+using static Utility.FeatureSet;
 using Utility.Types;
 
 /// <summary>
@@ -154,42 +154,22 @@ internal abstract class CorridorFeature : FeatureScript
     /// </summary>
     protected void AddNormalLevelRow(int normalLevel)
     {
-        FeatureData[CorridorMode.NormalLevel].Rows.Add(new object[2]
-        {
-            null, 
-            normalLevel
-        });
+        FeatureData[CorridorMode.NormalLevel].Rows.Add((object) normalLevel);
     }
     protected void AddBackgroundLevelRow(int backgroundLevel)
     {
-        FeatureData[CorridorMode.BackgroundLevel].Rows.Add(new object[2]
-        {
-            null, 
-            backgroundLevel
-        });
+        FeatureData[CorridorMode.BackgroundLevel].Rows.Add((object) backgroundLevel);
     }
     protected void AddFadeTimeRow(int fadeTime)
     {
-        FeatureData[CorridorMode.FadeTime].Rows.Add(new object[2]
-        {
-            null, 
-            fadeTime
-        });
+        FeatureData[CorridorMode.FadeTime].Rows.Add((object) fadeTime);
     }
     protected void AddProlongTimeRow(int prolongTime)
     {
-        FeatureData[CorridorMode.ProlongTime].Rows.Add(new object[2]
-        {
-            null, 
-            prolongTime
-        });
+        FeatureData[CorridorMode.ProlongTime].Rows.Add((object) prolongTime);
     }
     protected void AddActivationTimeRow(int activationTime)
     {
-        FeatureData[CorridorMode.ActivationTime].Rows.Add(new object[2]
-        {
-            null, 
-            activationTime
-        });
+        FeatureData[CorridorMode.ActivationTime].Rows.Add((object) activationTime);
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.Interfaces;
-using Utility.FeatureSet;
+using static Utility.FeatureSet;
 
 /// <summary>
 /// Moves corridor feature data between versions 1 and VersionAlwaysEnabled, one step at a time in

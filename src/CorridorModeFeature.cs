@@ -10,6 +10,7 @@ using Utility;
 /// </summary>
 internal class CorridorModeFeature : FadeDelayFeature
 {
+  public new const string ScriptName = nameof(CorridorModeFeature);
   private const ushort FEATURE_MB = 25606;
   private const byte NORMAL_LEVEL_ADDR = 4;
   private const byte BACKGROUND_LEVEL_ADDR = 5;

@@ -3,7 +3,7 @@ using DeviceLayerInterface;
 using FeatureCorridor;
 using FeatureGenerics;
 using FeatureGenerics.ViewModel;
-using Utility.FeatureSet;
+using static Utility.FeatureSet;
 
 /// <summary>
 /// Sets the fade delay flag on a corridor view model from its feature version.

@@ -11,6 +11,7 @@ using Utility;
 /// </summary>
 internal class FadeDelayFeature : LightingLevelFeature
 {
+  public new const string ScriptName = nameof(FadeDelayFeature);
   private const ushort FEATURE_MB = 25606;
   private const byte FADE_DELAY_TIME_ADDR = 9;
   private const byte FADE_DELAY_TIME_CMD = 5;
@@ -33,8 +34,8 @@ internal class FadeDelayFeature : LightingLevelFeature
   internal void QueueWriteFadeDelayTime(int fadeDelayTime, NetworkNode node)
   {
     // Values outside the range are rejected before queuing, so nothing is cleared or sent.
-    if (fadeDelayTime < 0 || fadeDelayTime > ConstantTable.eg(5))
-      throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, (object)StringTable.ed(25234), (object)StringTable.ed(25275)));
+    if (fadeDelayTime < 0 || fadeDelayTime > ConstantTable.Get(5))
+      throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, (object)StringTable.Get(25234), (object)StringTable.Get(25275)));
     this.FeatureData[FeatureSet.CorridorMode.FadeDelayTime].Clear();
     this.QueueAction(new Action(() => this.WriteFadeDelayTime(fadeDelayTime, node)), FeatureSet.CorridorMode.FadeDelayTime, ReadWriteStatus.Write, node);
   }

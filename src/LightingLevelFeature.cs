@@ -10,6 +10,7 @@ using System.Collections.Generic;
 /// </summary>
 internal class LightingLevelFeature : CorridorFeature
 {
+  public const string ScriptName = nameof(LightingLevelFeature);
   private const ushort FEATURE_MB = 25606;
   private const byte NORMAL_LEVEL_ADDR = 4;
   private const byte BACKGROUND_LEVEL_ADDR = 5;
