@@ -52,9 +52,10 @@ if (script == null)
     Console.WriteLine($"unknown script: {scriptId}");
     return 1;
 }
+FeatureDataHandlerBase handler = plugin.GetDataHandler(model);
 try
 {
-    plugin.GetDataHandler(model).QueueWrite(script, node);
+    handler.QueueWrite(script, node);
 }
 catch (ArgumentException exception)
 {
@@ -79,7 +80,6 @@ foreach (KeyValuePair<string, Parameter> parameter in readModel.Parameters)
 Console.WriteLine($"  Enabled = {readModel.Enabled}");
 Console.WriteLine($"equals written model: {readModel.EqualsViewModelFromDevice(model, true, true)}");
 
-FeatureDataHandlerBase handler = plugin.GetDataHandler(model);
 FeatureData data = handler.GetFeatureData();
 PrintData(data);
 if (targetVersion.HasValue)
