@@ -97,7 +97,7 @@ internal abstract class CorridorFeature : FeatureScript
     }
     internal void QueueNormalLevelSet(int normalLevel, NetworkNode node)
     {
-        if (normalLevel == 0 || normalLevel >= 600) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "normalLevel", "1,3"));
+        if (normalLevel > 255 || normalLevel < 1) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "normalLevel", "1,255"));
         FeatureData[CorridorMode.NormalLevel].Clear();
         QueueAction(() =>
         {
@@ -106,7 +106,7 @@ internal abstract class CorridorFeature : FeatureScript
     }
     internal void QueueBackgroundLevelSet(int backgroundLevel, NetworkNode node)
     {
-        if (backgroundLevel == 0 || backgroundLevel >= 600) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "backgroundLevel", "1,3"));
+        if (backgroundLevel > 255 || backgroundLevel < 1) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "backgroundLevel", "1,255"));
         FeatureData[CorridorMode.BackgroundLevel].Clear();
         QueueAction(() =>
         {
@@ -131,8 +131,8 @@ internal abstract class CorridorFeature : FeatureScript
     }
     internal void QueueProlongTimeSet(int prolongTime, NetworkNode node)
     {
-        // Accepts 1 to 600 inclusive, so 600 is queued and 601 throws.
-        if (prolongTime > 600 || prolongTime < 1) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "prolongTime", "1,600"));
+        // Accepts 1 to 255 inclusive, the values the device's one byte can hold.
+        if (prolongTime > 255 || prolongTime < 1) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "prolongTime", "1,255"));
         FeatureData[CorridorMode.ProlongTime].Clear();
         QueueAction(() =>
         {
@@ -141,8 +141,8 @@ internal abstract class CorridorFeature : FeatureScript
     }
     internal void QueueActivationTimeSet(int activationTime, NetworkNode node)
     {
-        // Uses the same inclusive 1 to 600 bounds as the prolong time.
-        if (activationTime > 600 || activationTime < 1) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "activationTime", "1,600"));
+        // Uses the same inclusive 1 to 255 bounds as the prolong time.
+        if (activationTime > 255 || activationTime < 1) throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, "activationTime", "1,255"));
         FeatureData[CorridorMode.ActivationTime].Clear();
         QueueAction(() =>
         {

@@ -135,8 +135,9 @@ internal class CorridorFeatureConversion : IFeatureConversion
 
     private void ConvertFadeDelayToInitial(FeatureData data)
     {
-        // The FadeDelayTime item is left in place; only the version number changes.
+        // The initial version has no FadeDelayTime item, so it is removed.
         data.FeatureVersion = CorridorMode.VersionInitial;
+        data.ItemData.Remove(CorridorMode.FadeDelayTime);
     }
 
     private void ConvertFadeDelayToAlwaysEnabled(FeatureData data)

@@ -64,8 +64,8 @@ internal class CorridorModeFeature : FadeDelayFeature
   {
     this.UnlockMemoryBank(FEATURE_MB, node);
     byte[] Data = new byte[1];
-    // A plain cast keeps only the low byte, so 300 is stored as 44; only the fade-delay path is
-    // range checked before reaching this point.
+    // A plain cast keeps only the low byte, so 300 would be stored as 44; each value is range
+    // checked when it is queued.
     Data[0] = (byte) fadeDelayTime;
     this.WriteMemoryBank(FEATURE_MB, FADE_DELAY_TIME_ADDR, Data, node);
     this.LockMemoryBank(FEATURE_MB, node);

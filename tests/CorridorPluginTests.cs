@@ -150,8 +150,11 @@ namespace FeatureCorridorTests
 
         [Theory]
         [InlineData("NormalLevel", 0)]
+        [InlineData("NormalLevel", 256)]
+        [InlineData("BackGroundLevel", -1)]
         [InlineData("FadeTime", 0)]
-        [InlineData("ProlongTime", 601)]
+        [InlineData("ProlongTime", 256)]
+        [InlineData("ActivationTime", 256)]
         [InlineData("FadeDelayTime", 6)]
         public void OutOfRangeValuesAreRefusedBeforeAnythingReachesTheDevice(string parameterName, int value)
         {
@@ -176,6 +179,10 @@ namespace FeatureCorridorTests
             handler.Conversion.ConvertData(data, 2, new List<string>());
             Assert.Equal(2, data.FeatureVersion);
             Assert.False(data.ItemData.ContainsKey(FeatureSet.CorridorMode.Enabled));
+            Assert.False(data.ItemData.ContainsKey(FeatureSet.CorridorMode.FadeDelayTime));
+
+            handler.Conversion.ConvertData(data, 3, new List<string>());
+            Assert.Equal(0, Value(data, FeatureSet.CorridorMode.FadeDelayTime));
 
             FeatureData first = plugin.GetDataHandler(NewModel(1, 60, 10, 5, 120, 30)).GetFeatureData();
             handler.Conversion.ConvertData(first, 4, new List<string>());
