@@ -28,7 +28,7 @@ internal abstract class CorridorFeature : FeatureScript
         // Each setting gets its own table with a single int column, and it is registered in
         // FeatureData under the same CorridorMode name. The queue and row methods look tables up
         // by that name.
-        System.Data.DataTable table;
+        DataTable table;
         table = new DataTable(CorridorMode.NormalLevel);
         table.Columns.Add(CorridorMode.NormalLevel, typeof(int));
         FeatureData.Add(CorridorMode.NormalLevel, table);
@@ -154,22 +154,22 @@ internal abstract class CorridorFeature : FeatureScript
     /// </summary>
     protected void AddNormalLevelRow(int normalLevel)
     {
-        FeatureData[CorridorMode.NormalLevel].Rows.Add((object) normalLevel);
+        FeatureData[CorridorMode.NormalLevel].Rows.Add(normalLevel);
     }
     protected void AddBackgroundLevelRow(int backgroundLevel)
     {
-        FeatureData[CorridorMode.BackgroundLevel].Rows.Add((object) backgroundLevel);
+        FeatureData[CorridorMode.BackgroundLevel].Rows.Add(backgroundLevel);
     }
     protected void AddFadeTimeRow(int fadeTime)
     {
-        FeatureData[CorridorMode.FadeTime].Rows.Add((object) fadeTime);
+        FeatureData[CorridorMode.FadeTime].Rows.Add(fadeTime);
     }
     protected void AddProlongTimeRow(int prolongTime)
     {
-        FeatureData[CorridorMode.ProlongTime].Rows.Add((object) prolongTime);
+        FeatureData[CorridorMode.ProlongTime].Rows.Add(prolongTime);
     }
     protected void AddActivationTimeRow(int activationTime)
     {
-        FeatureData[CorridorMode.ActivationTime].Rows.Add((object) activationTime);
+        FeatureData[CorridorMode.ActivationTime].Rows.Add(activationTime);
     }
 }

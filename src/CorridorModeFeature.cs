@@ -2,6 +2,7 @@ using CommLayer;
 using CommLayerInterface;
 using NetworkLayout;
 using System;
+using System.Data;
 using Utility;
 
 /// <summary>
@@ -25,7 +26,7 @@ internal class CorridorModeFeature : FadeDelayFeature
   {
     // The Enabled table is created here because no base class sets it up; queuing an Enabled
     // action before this would fail the dictionary lookup.
-    System.Data.DataTable table = new System.Data.DataTable(FeatureSet.CorridorMode.Enabled);
+    DataTable table = new DataTable(FeatureSet.CorridorMode.Enabled);
     table.Columns.Add(FeatureSet.CorridorMode.Enabled, typeof (bool));
     this.FeatureData.Add(FeatureSet.CorridorMode.Enabled, table);
   }
@@ -39,15 +40,15 @@ internal class CorridorModeFeature : FadeDelayFeature
   internal void QueueWriteEnabled(bool enabled, NetworkNode node)
   {
     this.FeatureData[FeatureSet.CorridorMode.Enabled].Clear();
-    this.QueueAction(new Action(() => this.WriteEnabledCommand(enabled, node)), FeatureSet.CorridorMode.Enabled, ReadWriteStatus.Write, node);
+    this.QueueAction(new Action(() => this.WriteEnabled(enabled, node)), FeatureSet.CorridorMode.Enabled, ReadWriteStatus.Write, node);
   }
 
   protected void ReadEnabled(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, ENABLED_ADDR, (byte)1, new Action<CommunicationMessage>(this.HandleEnabledMessage), node);
+    this.ReadMemoryBank(FEATURE_MB, ENABLED_ADDR, 1, new Action<CommunicationMessage>(this.HandleEnabledMessage), node);
   }
 
-  protected void WriteEnabledCommand(bool enabled, NetworkNode node)
+  protected void WriteEnabled(bool enabled, NetworkNode node)
   {
     // The device stores on/off as 1 or 0.
     byte value = (byte)(enabled ? 1 : 0);
@@ -120,13 +121,12 @@ internal class CorridorModeFeature : FadeDelayFeature
   {
     // Replies from another bank or address are ignored, so no row is added and the table stays
     // empty.
-    ushort dc = message.DC;
-    if ((int) dc == FEATURE_MB && message.Addr == ENABLED_ADDR)
-      this.AppendEnabledRow(message.Data[0] == (byte) 1);
+    if (message.DC == FEATURE_MB && message.Addr == ENABLED_ADDR)
+      this.AppendEnabledRow(message.Data[0] == 1);
   }
 
   protected void AppendEnabledRow(bool enabled)
   {
-    this.FeatureData[FeatureSet.CorridorMode.Enabled].Rows.Add((object) enabled);
+    this.FeatureData[FeatureSet.CorridorMode.Enabled].Rows.Add(enabled);
   }
 }

@@ -35,19 +35,19 @@ internal class FadeDelayFeature : LightingLevelFeature
   {
     // Values outside the range are rejected before queuing, so nothing is cleared or sent.
     if (fadeDelayTime < 0 || fadeDelayTime > ConstantTable.Get(5))
-      throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, (object)StringTable.Get(25234), (object)StringTable.Get(25275)));
+      throw new ArgumentException(string.Format(FeatureGenericStrings.Script_FeatureValueNotWithinRange, StringTable.Get(25234), StringTable.Get(25275)));
     this.FeatureData[FeatureSet.CorridorMode.FadeDelayTime].Clear();
     this.QueueAction(new Action(() => this.WriteFadeDelayTime(fadeDelayTime, node)), FeatureSet.CorridorMode.FadeDelayTime, ReadWriteStatus.Write, node);
   }
 
   protected void AppendFadeDelayRow(int fadeDelayTime)
   {
-    this.FeatureData[FeatureSet.CorridorMode.FadeDelayTime].Rows.Add((object) fadeDelayTime);
+    this.FeatureData[FeatureSet.CorridorMode.FadeDelayTime].Rows.Add(fadeDelayTime);
   }
 
   protected virtual void ReadFadeDelayTime(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, FADE_DELAY_TIME_ADDR, (byte)1, new Action<CommunicationMessage>(this.OnFadeDelayTimeRead), node);
+    this.ReadMemoryBank(FEATURE_MB, FADE_DELAY_TIME_ADDR, 1, new Action<CommunicationMessage>(this.OnFadeDelayTimeRead), node);
   }
 
   /// <summary>
@@ -63,7 +63,6 @@ internal class FadeDelayFeature : LightingLevelFeature
 
   private void OnFadeDelayTimeRead(CommunicationMessage message)
   {
-    int num = (int)message.Data[0];
-    this.AppendFadeDelayRow(num);
+    this.AppendFadeDelayRow(message.Data[0]);
   }
 }

@@ -47,27 +47,27 @@ internal class LightingLevelFeature : CorridorFeature
   /// </summary>
   protected override void ResetNormalLevel(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, NORMAL_LEVEL_ADDR, (byte)1, new Action<CommunicationMessage>(this.OnNormalLevelRead), node);
+    this.ReadMemoryBank(FEATURE_MB, NORMAL_LEVEL_ADDR, 1, new Action<CommunicationMessage>(this.OnNormalLevelRead), node);
   }
 
   protected override void ResetBackgroundLevel(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, BACKGROUND_LEVEL_ADDR, (byte)1, new Action<CommunicationMessage>(this.OnBackgroundLevelRead), node);
+    this.ReadMemoryBank(FEATURE_MB, BACKGROUND_LEVEL_ADDR, 1, new Action<CommunicationMessage>(this.OnBackgroundLevelRead), node);
   }
 
   protected override void ResetFadeTime(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, FADE_TIME_ADDR, (byte)1, new Action<CommunicationMessage>(this.OnFadeTimeRead), node);
+    this.ReadMemoryBank(FEATURE_MB, FADE_TIME_ADDR, 1, new Action<CommunicationMessage>(this.OnFadeTimeRead), node);
   }
 
   protected override void ResetProlongTime(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, PROLONG_TIME_ADDR, (byte)1, new Action<CommunicationMessage>(this.OnProlongTimeRead), node);
+    this.ReadMemoryBank(FEATURE_MB, PROLONG_TIME_ADDR, 1, new Action<CommunicationMessage>(this.OnProlongTimeRead), node);
   }
 
   protected override void ResetActivationTime(NetworkNode node)
   {
-    this.ReadMemoryBank(FEATURE_MB, ACTIVATION_TIME_ADDR, (byte)1, new Action<CommunicationMessage>(this.OnActivationTimeRead), node);
+    this.ReadMemoryBank(FEATURE_MB, ACTIVATION_TIME_ADDR, 1, new Action<CommunicationMessage>(this.OnActivationTimeRead), node);
   }
 
   protected override void SetNormalLevel(int normalLevel, NetworkNode node)
@@ -120,31 +120,26 @@ internal class LightingLevelFeature : CorridorFeature
   /// </summary>
   private void OnNormalLevelRead(CommunicationMessage message)
   {
-    int num = (int)message.Data[0];
-    this.AddNormalLevelRow(num);
+    this.AddNormalLevelRow(message.Data[0]);
   }
 
   private void OnBackgroundLevelRead(CommunicationMessage message)
   {
-    int num = (int)message.Data[0];
-    this.AddBackgroundLevelRow(num);
+    this.AddBackgroundLevelRow(message.Data[0]);
   }
 
   private void OnFadeTimeRead(CommunicationMessage message)
   {
-    int num = (int)message.Data[0];
-    this.AddFadeTimeRow(num);
+    this.AddFadeTimeRow(message.Data[0]);
   }
 
   private void OnProlongTimeRead(CommunicationMessage message)
   {
-    int num = (int)message.Data[0];
-    this.AddProlongTimeRow(num);
+    this.AddProlongTimeRow(message.Data[0]);
   }
 
   private void OnActivationTimeRead(CommunicationMessage message)
   {
-    int num = (int)message.Data[0];
-    this.AddActivationTimeRow(num);
+    this.AddActivationTimeRow(message.Data[0]);
   }
 }
