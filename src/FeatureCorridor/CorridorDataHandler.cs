@@ -26,7 +26,7 @@ namespace FeatureCorridor
     {
       get
       {
-        return (IFeatureConversion) new CorridorFeatureConversion();
+        return new CorridorFeatureConversion();
       }
     }
 

@@ -139,7 +139,7 @@ namespace FeatureCorridor
 
     public override object Clone()
     {
-      return (object) new CorridorViewModelData(this);
+      return new CorridorViewModelData(this);
     }
 
     /// <summary>
@@ -162,10 +162,9 @@ namespace FeatureCorridor
     public override void Copy(FeatureViewModel model)
     {
       CorridorViewModelData corridorViewModelData = model as CorridorViewModelData;
-      CorridorViewModelData viewModelData1 = corridorViewModelData;
-      if (viewModelData1 == null)
+      if (corridorViewModelData == null)
         throw new ArgumentException("Wrong model type!");
-      this.ProlongTimeInfinite = viewModelData1.ProlongTimeInfinite;
+      this.ProlongTimeInfinite = corridorViewModelData.ProlongTimeInfinite;
       base.Copy(model);
       // Raised after the values are in place so listeners read the copied state.
       this.InvokeViewModelChanged(false);
@@ -181,34 +180,28 @@ namespace FeatureCorridor
       {
         {
           ParameterNames.NormalLevelName,
-          (Parameter) new Parameter<int>(ParameterNames.NormalLevelName, Strings.NormalLevelLabel)
+          new Parameter<int>(ParameterNames.NormalLevelName, Strings.NormalLevelLabel)
         },
         {
           ParameterNames.BackGroundLevelName,
-          (Parameter) new Parameter<int>(ParameterNames.BackGroundLevelName, Strings.BackGroundLevelLabel)
+          new Parameter<int>(ParameterNames.BackGroundLevelName, Strings.BackGroundLevelLabel)
         },
         {
           ParameterNames.FadeTimeName,
-          (Parameter) new Parameter<int>(ParameterNames.FadeTimeName, Strings.FadeTimeLabel)
+          new Parameter<int>(ParameterNames.FadeTimeName, Strings.FadeTimeLabel)
         }
       };
-      Dictionary<string, Parameter> viewModelData1 = dictionary;
       // The three time parameters are added one by one so their unit can be set to seconds; the
       // level and fade parameters carry no unit.
-      string prolongTime = ParameterNames.ProlongTimeName;
-      Parameter<int> parameter1 = new Parameter<int>(ParameterNames.ProlongTimeName, Strings.ProlongTimeLabel);
-      parameter1.Unit = FeatureGenericStrings.ViewModel_Seconds;
-      viewModelData1.Add(prolongTime, (Parameter) parameter1);
-      Dictionary<string, Parameter> viewModelData2 = dictionary;
-      string activationTime = ParameterNames.ActivationTimeName;
-      Parameter<int> parameter2 = new Parameter<int>(ParameterNames.ActivationTimeName, Strings.ActivationTimeLabel);
-      parameter2.Unit = FeatureGenericStrings.ViewModel_Seconds;
-      viewModelData2.Add(activationTime, (Parameter) parameter2);
-      Dictionary<string, Parameter> viewModelData3 = dictionary;
-      string fadeDelayTime = ParameterNames.FadeDelayTimeName;
-      Parameter<int> parameter3 = new Parameter<int>(ParameterNames.FadeDelayTimeName, Strings.FadeDelayTimeLabel);
-      parameter3.Unit = FeatureGenericStrings.ViewModel_Seconds;
-      viewModelData3.Add(fadeDelayTime, (Parameter) parameter3);
+      Parameter<int> prolongTime = new Parameter<int>(ParameterNames.ProlongTimeName, Strings.ProlongTimeLabel);
+      prolongTime.Unit = FeatureGenericStrings.ViewModel_Seconds;
+      dictionary.Add(ParameterNames.ProlongTimeName, prolongTime);
+      Parameter<int> activationTime = new Parameter<int>(ParameterNames.ActivationTimeName, Strings.ActivationTimeLabel);
+      activationTime.Unit = FeatureGenericStrings.ViewModel_Seconds;
+      dictionary.Add(ParameterNames.ActivationTimeName, activationTime);
+      Parameter<int> fadeDelayTime = new Parameter<int>(ParameterNames.FadeDelayTimeName, Strings.FadeDelayTimeLabel);
+      fadeDelayTime.Unit = FeatureGenericStrings.ViewModel_Seconds;
+      dictionary.Add(ParameterNames.FadeDelayTimeName, fadeDelayTime);
       this.Parameters = dictionary;
     }
 

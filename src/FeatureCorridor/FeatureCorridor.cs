@@ -26,7 +26,7 @@ namespace FeatureCorridor
     public FeatureDataHandlerBase GetDataHandler(FeatureViewModel viewModel, IFeatures featureSet = null, PrivilegesData privilegesData = null)
     {
       // If the view model is not a CorridorViewModel the handler receives null.
-      return (FeatureDataHandlerBase) new CorridorDataHandler(viewModel as CorridorViewModel);
+      return new CorridorDataHandler(viewModel as CorridorViewModel);
     }
 
     public FeatureScript GetScript(string scriptId, ICommunicationManager commManager, object specialParametersObject = null)
@@ -34,19 +34,19 @@ namespace FeatureCorridor
       // Script ids are matched exactly; an unknown id gives null, so callers must check the
       // result.
       if (scriptId == LightingLevelFeature.ScriptName)
-        return (FeatureScript) new LightingLevelFeature(commManager);
+        return new LightingLevelFeature(commManager);
       if (scriptId == FadeDelayFeature.ScriptName)
-        return (FeatureScript) new FadeDelayFeature(commManager);
+        return new FadeDelayFeature(commManager);
       if (scriptId == CorridorModeFeature.ScriptName)
-        return (FeatureScript) new CorridorModeFeature(commManager);
-      return (FeatureScript) null;
+        return new CorridorModeFeature(commManager);
+      return null;
     }
 
     public FeatureViewModel GetViewModel(int featureVersion, string featureId = null, string readableName = null, object specialParametersObject = null)
     {
       // The featureId and readableName arguments are ignored; the id and short name always come
       // from the corridor-mode entry.
-      return (FeatureViewModel) new CorridorViewModel(FeatureSet.CorridorMode.FeatureId, FeatureSet.CorridorMode.ShortName, featureVersion, new int?());
+      return new CorridorViewModel(FeatureSet.CorridorMode.FeatureId, FeatureSet.CorridorMode.ShortName, featureVersion);
     }
 
     public void InitializeViewModel(IDeviceProperties properties, FeatureViewModel viewModel, NetworkNode readNode = null)

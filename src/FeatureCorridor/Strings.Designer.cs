@@ -22,7 +22,7 @@ namespace FeatureCorridor
     {
       get
       {
-        if (ReferenceEquals((object) Strings.resourceMan, (object) null))
+        if (ReferenceEquals(Strings.resourceMan, null))
           Strings.resourceMan = new ResourceManager("FeatureCorridor.Strings", typeof (Strings).Assembly);
         return Strings.resourceMan;
       }
