@@ -118,15 +118,15 @@ internal class CorridorFeatureConversion : IFeatureConversion
     {
         data.FeatureVersion = CorridorMode.VersionFadeInDelayTimeSeparate;
 
-        var corridorMode = new DataTable(CorridorMode.FadeDelayTime);
-        corridorMode.Columns.Add(CorridorMode.FadeDelayTime, typeof(int));
+        var fadeDelayTable = new DataTable(CorridorMode.FadeDelayTime);
+        fadeDelayTable.Columns.Add(CorridorMode.FadeDelayTime, typeof(int));
         // A new fade delay item starts at 0 and has exactly one row.
-        corridorMode.Rows.Add(0);
+        fadeDelayTable.Rows.Add(0);
 
         var itemData = new FeatureItemData
         {
             ItemName = CorridorMode.FadeDelayTime,
-            FeatureData = corridorMode,
+            FeatureData = fadeDelayTable,
         };
 
         // Dictionary Add throws if a FadeDelayTime item already exists.
@@ -154,8 +154,8 @@ internal class CorridorFeatureConversion : IFeatureConversion
         enabledMode.FeatureData.Columns.Add(CorridorMode.Enabled, typeof(bool));
         // This assumes an ActivationTime item with at least one int row is present; otherwise
         // indexing throws.
-        var isFeatureEnabled = data.ItemData[CorridorMode.ActivationTime];
-        var activationTime = (int)isFeatureEnabled.FeatureData.Rows[0][CorridorMode.ActivationTime];
+        var activationTimeItem = data.ItemData[CorridorMode.ActivationTime];
+        var activationTime = (int)activationTimeItem.FeatureData.Rows[0][CorridorMode.ActivationTime];
         // An activation time of 5 means disabled; every other value means enabled.
         bool isEnabled = activationTime != 5;
         enabledMode.FeatureData.Rows.Add(isEnabled);
